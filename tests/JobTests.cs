@@ -69,6 +69,8 @@ public class JobTests : PhoneTest
         // Face down (z past 1) and fingers at the centre: the top posture and centring points.
         PlayRound("1.1");
         Assert.Equal("OK!!", Shown("TextJudge"));
+        // The time stopper's 11 s leave more than the 5 s that time points count.
+        Assert.Equal("500", Shown("TextTimePoint"));
         Assert.Equal("200", Shown("TextPositionPoint"));
         Assert.Equal("200", Shown("TextSexyPoint"));
         Phone.Run("call NextGameStart");
@@ -121,15 +123,8 @@ public class JobTests : PhoneTest
         string total = Shown("TextTotalScore").Replace(",", "");
         Phone.Run("set IF Alice");
         Phone.Run("call ScoreAndBack");
-        // Another game with the name left empty, every round timed out.
-        Phone.Run("call ChangeGameScene");
-        for (int round = 0; round < 3; round++)
-        {
-            Phone.Run("call NextGameStart");
-            Phone.Run("call GameSart");
-            Phone.Run("wait 8.1");
-        }
-        Assert.Equal("0", Shown("TextTotalScore"));
+        // Another game, with the name left empty.
+        PlayTimedOutGame();
         Phone.Run("call ScoreAndBack");
 
         Phone.Run("call Ranking");

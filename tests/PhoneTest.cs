@@ -53,5 +53,18 @@ public abstract class PhoneTest : IDisposable
         Phone.Run("touch 0");
     }
 
+    /// <summary>Plays a whole game without answering: each round runs out of time.</summary>
+    protected void PlayTimedOutGame()
+    {
+        Phone.Run("call ChangeGameScene");
+        for (int round = 0; round < 3; round++)
+        {
+            Phone.Run("call NextGameStart");
+            Phone.Run("call GameSart");
+            Phone.Run("wait 8.1");
+            Assert.Equal("NG!!", Shown("TextJudge"));
+        }
+    }
+
     protected static int Number(string shown) => int.Parse(shown, NumberStyles.Number);
 }

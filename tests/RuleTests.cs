@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using NCMB;
 using UnityEngine;
 using Xunit;
@@ -48,17 +49,13 @@ public class RuleTests : PhoneTest
     public void TimedOutGameScoresNothingAndWinsNoMedal()
     {
         Launch();
-        Phone.Run("call ChangeGameScene");
-        for (int round = 0; round < 3; round++)
-        {
-            Phone.Run("call NextGameStart");
-            Phone.Run("call GameSart");
-            Phone.Run("wait 8.1");
-            Assert.Equal("NG!!", Shown("TextJudge"));
-        }
+
+        PlayTimedOutGame();
 
         Assert.Equal("0", Shown("TextTotalScore"));
         Assert.Contains("Score:0", Log.ToString());
+        Launch();
+        Assert.All(Enumerable.Range(1, 10), medal => Assert.Equal("off", Shown("Medal_" + medal)));
     }
 
     [Fact]
