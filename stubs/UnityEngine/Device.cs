@@ -70,8 +70,8 @@ namespace UnityEngine
     /// <summary>A 1080x1920 portrait screen, whose centre the game's comments use.</summary>
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
     public enum RuntimePlatform
@@ -85,10 +85,8 @@ namespace UnityEngine
         ChineseTraditional,
         English,
         French,
-        German,
         Japanese,
         Korean,
-        Spanish,
         Unknown,
     }
 
