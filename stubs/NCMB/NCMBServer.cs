@@ -19,7 +19,7 @@ namespace NCMB
 
         /// <summary>A class's records, each with its objectId; the users' passwords are left out.</summary>
         internal static IEnumerable<Dictionary<string, object>> Find(string className) =>
-            Records(Load(), className).Select(record => record.Where(field => field.Key != "password").ToDictionary(field => field.Key, field => field.Value));
+            Records(Load(), className).Select(WithoutPassword);
 
         /// <summary>Stores the fields on the record with that objectId, or on a new record; gives its objectId.</summary>
         internal static string Save(string className, string objectId, Dictionary<string, object> fields)
@@ -40,9 +40,14 @@ namespace NCMB
         }
 
         /// <summary>The user with that name and password, without the password, or null.</summary>
-        internal static Dictionary<string, object> LogIn(string userName, string password) =>
-            Records(Load(), "user").Any(user => Equals(user["userName"], userName) && Equals(user["password"], password))
-                ? Find("user").First(user => Equals(user["userName"], userName)) : null;
+        internal static Dictionary<string, object> LogIn(string userName, string password)
+        {
+            var user = Records(Load(), "user").FirstOrDefault(stored => Equals(stored["userName"], userName) && Equals(stored["password"], password));
+            return user == null ? null : WithoutPassword(user);
+        }
+
+        private static Dictionary<string, object> WithoutPassword(Dictionary<string, object> record) =>
+            record.Where(field => field.Key != "password").ToDictionary(field => field.Key, field => field.Value);
 
         private static List<Dictionary<string, object>> Records(Dictionary<string, List<Dictionary<string, object>>> data, string className)
         {
