@@ -102,7 +102,8 @@ public class Phone
                 Input.PressKey(KeyCode.Escape);
                 break;
             case "wait":
-                for (float waited = 0f; waited < Number(words[1]) && !Quit; waited += FrameStep) PlayerLoop.Frame(FrameStep);
+                float seconds = Number(words[1]);
+                for (float waited = 0f; waited < seconds && !Quit; waited += FrameStep) PlayerLoop.Frame(FrameStep);
                 return;
             case "show":
                 Console.Write(Show());

@@ -1,5 +1,7 @@
 // Replaces the NCMB SDK: the account of the class "user", its sign-up and log-in. Not the SDK
 // itself.
+using System.Linq;
+
 namespace NCMB
 {
     public class NCMBUser : NCMBObject
@@ -25,11 +27,8 @@ namespace NCMB
         /// <summary>Stores the new user and makes it CurrentUser; a taken name stores nothing.</summary>
         public void SignUpAsync(NCMBCallback callback)
         {
-            NCMBException error = null;
-            foreach (var user in NCMBServer.Find("user"))
-            {
-                if (Equals(user["userName"], UserName)) error = new NCMBException(NCMBException.DUPPLICATION_ERROR, "userName is already taken.");
-            }
+            NCMBException error = NCMBServer.Find("user").Any(user => Equals(user["userName"], UserName))
+                ? new NCMBException(NCMBException.DUPPLICATION_ERROR, "userName is already taken.") : null;
             if (error == null)
             {
                 SaveAsync();
