@@ -249,6 +249,7 @@ public class AutoLoginScript : MonoBehaviour
             if (e != null)
             {
                 //検索失敗時の処理
+                Debug.Log("Failed to load the item stocks: " + e.ErrorMessage);
             }
             else
             {
@@ -275,6 +276,7 @@ public class AutoLoginScript : MonoBehaviour
             if (e != null)
             {
                 //検索失敗時の処理
+                Debug.Log("Failed to load the medals: " + e.ErrorMessage);
             }
             else
             {

@@ -64,8 +64,8 @@ public class GamePlayScript : MonoBehaviour
     double SexyFinger_y = 0;
 
     //真ん中にあるかどうか判定するのに必要な値
-    int DisplayHeight = Screen.height / 2;
-    int DisplayWidth = Screen.width / 2;
+    int DisplayHeight;
+    int DisplayWidth;
 
     //ラッキーポイントを求めるのに必要な
     int lucky_dir = 0;
@@ -137,6 +137,9 @@ public class GamePlayScript : MonoBehaviour
         AudioSource321 = sound321;
         AudioSourceOK = soundOK;
         AudioSourceNG = soundNG;
+
+        DisplayHeight = Screen.height / 2;
+        DisplayWidth = Screen.width / 2;
 
         gamecount = 0;
         GamePlayGuideCanvas.enabled = true;
@@ -239,15 +242,15 @@ public class GamePlayScript : MonoBehaviour
             //PosPointを算出するために、使う計算
             PosCalData = Math.Abs(AnsDirection_z - z);
 
-            // Equal x bounds mark an up/down target, equal y bounds mark a sideways target, and
-            // anything else is a diagonal box. The branch picked sets which axis is range-checked.
-            if (AnsDirection_x_min == AnsDirection_x_max) //上下の場合、
+            // Equal x bounds mark a sideways target and equal y bounds an up/down target: that axis
+            // must reach past the bound on its side. Anything else is a diagonal box.
+            if (AnsDirection_x_min == AnsDirection_x_max) //横の場合、
             {
                 // The shown finger prompt is compared as text with the live touch count, so the
                 // label itself holds the expected answer.
                 if (TextFingers.text == Input.touchCount.ToString()) //指数が正しかったら→指数が合っていたら
                 {
-                    if (AnsDirection_x_min <= x || x <= AnsDirection_x_min)
+                    if ((0 < AnsDirection_x_min && AnsDirection_x_min <= x) || (AnsDirection_x_min < 0 && x <= AnsDirection_x_min))
                     {
                         if (AnsDirection_y_min <= y && y <= AnsDirection_y_max)
                         {
@@ -262,13 +265,13 @@ public class GamePlayScript : MonoBehaviour
                     }
                 }
             }
-            else if (AnsDirection_y_min == AnsDirection_y_max) //横の場合
+            else if (AnsDirection_y_min == AnsDirection_y_max) //上下の場合
             {
                 if (TextFingers.text == Input.touchCount.ToString()) //指数が正解だったら、
                 {
                     if (AnsDirection_x_min <= x && x <= AnsDirection_x_max)
                     {
-                        if (AnsDirection_y_min <= y || y <= AnsDirection_y_min)
+                        if ((0 < AnsDirection_y_min && AnsDirection_y_min <= y) || (AnsDirection_y_min < 0 && y <= AnsDirection_y_min))
                         {
                             TextDirection.text = "OK";
                             TextFingers.text = "OK";
@@ -379,7 +382,7 @@ public class GamePlayScript : MonoBehaviour
     /// </summary>
     public void NextGameStart()
     {
-        time = 8.0f;
+        ChangeTimeStopperUse();
         TextDirection.text = string.Empty;
         TextFingers.text = string.Empty;
         GamePlayWaitCanvas.enabled = false;
@@ -397,20 +400,26 @@ public class GamePlayScript : MonoBehaviour
         TextFingerPredictionStock.text = AutoLocalization.SingletonScriptableObject<AutoLocalization.LocalizationData>.Entity.GetLocalizedText(AutoLocalization.LocalizedTextKey.Fingerprediction) + AutoLoginScript.Instance.FDS.ToString();
 
         // Stock may have been spent in the last round, so the toggles are checked again. A toggle
-        // turned off here is not turned back on in this scene.
+        // with no stock left is switched off and disabled, and not turned back on in this scene.
         if (Convert.ToInt32(CU["TSStock"]) <= 0)
         {
             ToggleTimeStopper.enabled = false;
+            ToggleTimeStopper.isOn = false;
+            ChangeTimeStopperUse();
         }
 
         if (Convert.ToInt32(CU["DDStock"]) <= 0)
         {
             ToggleDirectPrediction.enabled = false;
+            ToggleDirectPrediction.isOn = false;
+            ChangeDirectPredictionUse();
         }
 
         if (Convert.ToInt32(CU["FDStock"]) <= 0)
         {
             ToggleFingerPrediction.enabled = false;
+            ToggleFingerPrediction.isOn = false;
+            ChangeFingerPredictionUse();
         }
 
     }
@@ -467,7 +476,7 @@ public class GamePlayScript : MonoBehaviour
             case 4: //下
                 AnsDirection_x_min = -0.375;
                 AnsDirection_x_max = 0.375;
-                AnsDirection_y_min = -0.625;
+                AnsDirection_y_min = 0.625;
                 AnsDirection_y_max = 0.625;
                 break;
             case 5: //下右

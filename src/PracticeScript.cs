@@ -56,8 +56,8 @@ public class PracticeScript : MonoBehaviour
     private double pos_p = 0;
 
     //focus System
-    int DisplayHeight = ( Screen.height/2 );
-    int DisplayWidth = ( Screen.width/2 );
+    int DisplayHeight;
+    int DisplayWidth;
 
     //score
     private int gamecount = 0;
@@ -102,6 +102,8 @@ public class PracticeScript : MonoBehaviour
         GamePlayWaitCanvas.enabled = false;
         TextDirection.text = string.Empty ;
         TextFingers.text = string.Empty ;
+        DisplayHeight = ( Screen.height/2 );
+        DisplayWidth = ( Screen.width/2 );
         
         AudioClear[0] = this.ganbare;
         AudioClear[1] = this.iiyo;
@@ -184,13 +186,14 @@ public class PracticeScript : MonoBehaviour
 
             // Every judge needs the shown finger count. TextFingers is empty during the countdown
             // and "OK" after a match, and neither equals a touch count, so no further GameCount
-            // comes from here.
+            // comes from here. Equal x bounds mark a sideways arrow and equal y bounds an up/down
+            // one: that axis must reach past the bound on its side.
             if ( AnsDirection_x_min == AnsDirection_x_max )
             {
                 if ( TextFingers.text == Input.touchCount.ToString() )
                 {
-                    if (AnsDirection_x_min <= inputX
-                         || inputX <= AnsDirection_x_min)
+                    if ((0 < AnsDirection_x_min && AnsDirection_x_min <= inputX)
+                         || (AnsDirection_x_min < 0 && inputX <= AnsDirection_x_min))
                     {
                         if (AnsDirection_y_min <= inputY
                              && inputY <= AnsDirection_y_max)
@@ -209,8 +212,8 @@ public class PracticeScript : MonoBehaviour
                 if (TextFingers.text == Input.touchCount.ToString()
                     && AnsDirection_x_min <= inputX
                     && inputX <= AnsDirection_x_max
-                     && AnsDirection_y_min <= inputY
-                     || inputY <= AnsDirection_y_min)
+                     && ((0 < AnsDirection_y_min && AnsDirection_y_min <= inputY)
+                     || (AnsDirection_y_min < 0 && inputY <= AnsDirection_y_min)))
                 {
                     TextDirection.text = "OK";
                     TextFingers.text = "OK";
@@ -295,7 +298,7 @@ public class PracticeScript : MonoBehaviour
             case 4:
                 AnsDirection_x_min = -0.375;
                 AnsDirection_x_max = 0.375;
-                AnsDirection_y_min = -0.625;
+                AnsDirection_y_min = 0.625;
                 AnsDirection_y_max = 0.625;
                 break;
             case 5:

@@ -60,6 +60,9 @@ public class JobTests : PhoneTest
     public void GameScoresThreeRoundsSpendsItemsAndSavesMedals()
     {
         Launch();
+        NCMBUser.CurrentUser["TSStock"] = 2;
+        NCMBUser.CurrentUser.SaveAsync();
+        Launch();
         Phone.Run("call ChangeGameScene");
         Phone.Run("set ToggleTimeStopper on");
         Phone.Run("call ChangeTimeStopperUse");
@@ -74,9 +77,14 @@ public class JobTests : PhoneTest
         Assert.Equal("200", Shown("TextPositionPoint"));
         Assert.Equal("200", Shown("TextSexyPoint"));
         Phone.Run("call NextGameStart");
+        // The toggle stays on into the next round, and so do its 11 s.
         PlayRound("1.1");
+        Assert.Equal("500", Shown("TextTimePoint"));
+        // With the last time stopper spent, the toggle is switched off and disabled.
         Phone.Run("call NextGameStart");
+        Assert.Equal("off off", Shown("ToggleTimeStopper"));
         PlayRound("1.1");
+        Assert.NotEqual("500", Shown("Text3rdTimePoint"));
 
         Assert.Equal("", Shown("GamePlayResultCanvas"));
         int total = Number(Shown("TextTotalScore"));
@@ -85,11 +93,13 @@ public class JobTests : PhoneTest
         Assert.Equal("TitleScene", PlayerLoop.ActiveScene);
 
         Launch();
-        Assert.Equal(11, AutoLoginScript.Instance.TSS);
+        Assert.Equal(0, AutoLoginScript.Instance.TSS);
         int medal = total < 500 ? 1 : total < 2500 ? total / 500 + 1 : total < 2750 ? 6 : 7;
         Assert.All(Enumerable.Range(1, 7), m => Assert.Equal(m == medal ? "" : "off", Shown("Medal_" + m)));
         Assert.Equal("", Shown("Medal_8"));
         Assert.Equal("", Shown("Medal_9"));
+
+        PlayEveryArrow("ChangeGameScene");
     }
 
     [Fact]
@@ -108,6 +118,8 @@ public class JobTests : PhoneTest
         Phone.Run("back");
         Phone.Run("wait 0.1");
         Assert.Equal("TitleScene", PlayerLoop.ActiveScene);
+
+        PlayEveryArrow("ChangePracticeScene");
     }
 
     [Fact]

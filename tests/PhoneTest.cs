@@ -39,19 +39,43 @@ public abstract class PhoneTest : IDisposable
         Phone.Show().Split('\n').Where(line => line == name || line.StartsWith(name + " ")).Select(line => line.Substring(name.Length).Trim()).FirstOrDefault();
 
     /// <summary>
-    /// Starts a round, waits out the countdown, then tilts toward the shown arrow at the depth z and
-    /// holds the shown number of fingers at the centre.
+    /// Starts a round and waits out the countdown. Holding the shown number of fingers at the centre
+    /// with the phone lying flat answers no arrow; tilting toward the shown arrow at the depth z
+    /// (past a lone bound, else into the window's middle) then does. Gives the arrow.
     /// </summary>
-    protected void PlayRound(string z = "-0.67")
+    protected string PlayRound(string z = "-0.67")
     {
         Phone.Run("call GameSart");
         Phone.Run("wait 3.1");
-        dynamic script = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Single();
-        double x = (script.AnsDirection_x_min + script.AnsDirection_x_max) / 2, y = (script.AnsDirection_y_min + script.AnsDirection_y_max) / 2;
-        Phone.Run(FormattableString.Invariant($"tilt {x} {y} {z}"));
+        string arrow = Shown("TextDirection");
+        Phone.Run("tilt 0 0 -1");
         Phone.Run("touch " + Shown("TextFingers"));
+        Assert.Equal(arrow, Shown("TextDirection"));
+        dynamic script = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Single();
+        double x = Toward(script.AnsDirection_x_min, script.AnsDirection_x_max), y = Toward(script.AnsDirection_y_min, script.AnsDirection_y_max);
+        Phone.Run(FormattableString.Invariant($"tilt {x} {y} {z}"));
+        Assert.Equal("OK", Shown("TextDirection"));
         Phone.Run("touch 0");
+        return arrow;
     }
+
+    /// <summary>
+    /// Plays rounds, three a visit from the title, until each of the seven arrows has been drawn
+    /// and answered.
+    /// </summary>
+    protected void PlayEveryArrow(string changeScene)
+    {
+        var arrows = new System.Collections.Generic.HashSet<string>();
+        for (int round = 0; arrows.Count < 7 && round < 300; round++)
+        {
+            Phone.Run(round % 3 == 0 ? "call " + changeScene : "call NextGameStart");
+            arrows.Add(PlayRound());
+            if (round % 3 == 2) Phone.Run("call PushBackButton");
+        }
+        Assert.Equal(7, arrows.Count);
+    }
+
+    private static double Toward(double min, double max) => min == max ? min * 1.2 : (min + max) / 2;
 
     /// <summary>Plays a whole game without answering: each round runs out of time.</summary>
     protected void PlayTimedOutGame()

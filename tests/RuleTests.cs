@@ -65,8 +65,8 @@ public class RuleTests : PhoneTest
         Phone.Run("call ChangePracticeScene");
         Phone.Run("call GameSart");
         Phone.Run("wait 3.1");
-        // The shown fingers held, but the phone tilted where no arrow points.
-        Phone.Run("tilt 0 1 0");
+        // The shown fingers held, but the phone lying flat, where no arrow points.
+        Phone.Run("tilt 0 0 -1");
         Phone.Run("touch " + Shown("TextFingers"));
         Phone.Run("wait 5");
         Assert.Equal("NG!!", Shown("TextJudge"));
