@@ -88,7 +88,6 @@ public class AutoLoginScript : MonoBehaviour
 
 		string userName = PlayerPrefs.GetString(userNameKey, string.Empty);
 		string password = PlayerPrefs.GetString(passwordKey, string.Empty);
-		string yourObjId = PlayerPrefs.GetString(ojbId, string.Empty);
 
 
 		if (userName == string.Empty)

@@ -113,10 +113,6 @@ public class GamePlayScript : MonoBehaviour
     public Sprite NotIDP;
     public Sprite NotIFP;
 
-    int TSStock; //持ち時間ストック
-    int DPStock; //方角ストック
-    int FPStock; //指ストック
-
     public Text TextTimeStopperStock;
     public Text TextDirectPredicationStock;
     public Text TextFingerPredictionStock;
@@ -229,7 +225,6 @@ public class GamePlayScript : MonoBehaviour
             //タッチされているポイントを取って、判定していきます。
             for (int i = 0; i < Input.touchCount; ++i)
             {
-                int touchid = Input.touches[i].fingerId;
                 Vector2 touchpos = Input.touches[i].position;
 
                 SexyFinger_x = touchpos.x;

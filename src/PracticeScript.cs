@@ -69,8 +69,6 @@ public class PracticeScript : MonoBehaviour
     //AudioSorce
     private AudioSource audiosource321;
     private AudioSource audiosourcestart;
-    private AudioSource audiosource;
-    private AudioSource audiosourceyeah;
     public  AudioSource Sound321;
     public AudioSource da_me;
     public AudioSource eee;
@@ -173,7 +171,6 @@ public class PracticeScript : MonoBehaviour
             // FingerCount
             for (int i = 0; i < Input.touchCount; i++)
             {
-                int fingerId = Input.touches[i].fingerId;      //touchId
                 Vector2 position = Input.touches[i].position;  //position
                 // The last touch in the list wins, so with several fingers only that one is
                 // scored.
