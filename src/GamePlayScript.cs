@@ -123,17 +123,9 @@ public class GamePlayScript : MonoBehaviour
     public AudioSource soundOK;
     public AudioSource soundNG;
 
-    AudioSource AudioSource321;
-    AudioSource AudioSourceOK;
-    AudioSource AudioSourceNG;
-
     // Use this for initialization
     void Start()
     {
-        AudioSource321 = sound321;
-        AudioSourceOK = soundOK;
-        AudioSourceNG = soundNG;
-
         DisplayHeight = Screen.height / 2;
         DisplayWidth = Screen.width / 2;
 
@@ -198,7 +190,7 @@ public class GamePlayScript : MonoBehaviour
                 TextFingers.text = "NG";
                 TextJudge.text = "NG!!";
 
-                AudioSourceNG.Play();
+                soundNG.Play();
                 sexy_p = 0.0;
                 pos_p = 0.0;
                 lucky_dir = 0;
@@ -254,7 +246,7 @@ public class GamePlayScript : MonoBehaviour
                             TextJudge.text = "OK!!";
 
                             OKFlg = true;
-                            AudioSourceOK.Play();
+                            soundOK.Play();
                             GameCount();
                         }
                     }
@@ -273,7 +265,7 @@ public class GamePlayScript : MonoBehaviour
                             TextJudge.text = "OK!!";
 
                             OKFlg = true;
-                            AudioSourceOK.Play();
+                            soundOK.Play();
                             GameCount();
                         }
                     }
@@ -292,7 +284,7 @@ public class GamePlayScript : MonoBehaviour
                             TextJudge.text = "OK!!";
 
                             OKFlg = true;
-                            AudioSourceOK.Play();
+                            soundOK.Play();
                             GameCount();
                         }
                     }
@@ -545,13 +537,13 @@ public class GamePlayScript : MonoBehaviour
             SliderTimer.value = 1.0f;
 
             TextDirection.text = "3";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextDirection.text = "2";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextDirection.text = "1";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
 
             GameSystemOdaiDirection();
@@ -581,13 +573,13 @@ public class GamePlayScript : MonoBehaviour
             SliderTimer.value = 1.0f;
 
             TextFingers.text = "3";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextFingers.text = "2";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextFingers.text = "1";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             GameSystemOdaiFingers();
 
@@ -613,13 +605,13 @@ public class GamePlayScript : MonoBehaviour
             SliderTimer.value = 1.0f;
 
             TextDirection.text = "3";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextDirection.text = "2";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextDirection.text = "1";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             GameSystemOdaiDirection();
 
@@ -629,13 +621,13 @@ public class GamePlayScript : MonoBehaviour
             SliderTimer.value = 1.0f;
 
             TextDirection.text = "3";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextDirection.text = "2";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
             TextDirection.text = "1";
-            AudioSource321.Play();
+            sound321.Play();
             yield return new WaitForSeconds(1.0f);
 
             GameSystemOdaiDirection();

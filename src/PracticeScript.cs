@@ -67,8 +67,6 @@ public class PracticeScript : MonoBehaviour
     private bool OKFlg = false;
 
     //AudioSorce
-    private AudioSource audiosource321;
-    private AudioSource audiosourcestart;
     public  AudioSource Sound321;
     public AudioSource da_me;
     public AudioSource eee;
@@ -118,9 +116,6 @@ public class PracticeScript : MonoBehaviour
         AudioBad[3] = this.Syobon;
         AudioBad[4] = this.Sonna;
         AudioBad[5] = this.Hitoiki;
-
-        audiosource321 = Sound321;
-        audiosourcestart = START;
     }
     void Update() 
     {
@@ -340,7 +335,7 @@ public class PracticeScript : MonoBehaviour
     System.Collections.IEnumerator CountDown()
     {
         SliderTimer.value = 1;
-        audiosource321.Play();
+        Sound321.Play();
         TextFingers.text = string.Empty ;
         TextDirection.text = "3";
         yield return new WaitForSeconds(1);
@@ -348,7 +343,7 @@ public class PracticeScript : MonoBehaviour
         yield return new WaitForSeconds(1);
         TextDirection.text = "1";
         yield return new WaitForSeconds(1);
-        audiosourcestart.Play();
+        START.Play();
         GameSystemOdaiDirection();
         GameSystemOdaiFingers();
 
