@@ -60,7 +60,7 @@ public class AutoLoginScript : MonoBehaviour
     private const string userNameKey = "_user_name_";   // ユーザ名のキーはプロジェクト間の共有しなければならないので
     private const string passwordKey = "_pass_word_";
 
-    private const string ojbId = "objectId";
+    private const string objectIdKey = "objectId";
     private const bool Medal1 = false;
 	private const bool Medal2 = false;
 	private const bool Medal3 = false;
@@ -194,7 +194,7 @@ public class AutoLoginScript : MonoBehaviour
                     PlayerPrefs.SetString(passwordKey, password);
 					// ItemStockCatch and MedalTrueFalse look the record up by this objectId, so it
 					// must be stored for them to find the player's fields.
-					PlayerPrefs.SetString(ojbId, user.ObjectId);
+					PlayerPrefs.SetString(objectIdKey, user.ObjectId);
 				}
 
                 isConnecting = false;
@@ -242,7 +242,7 @@ public class AutoLoginScript : MonoBehaviour
         NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("user");
 		// Reads the stored objectId. If that key is empty, the query matches no record and the
 		// fields keep their current values.
-		query.WhereEqualTo("objectId", PlayerPrefs.GetString(ojbId));
+		query.WhereEqualTo("objectId", PlayerPrefs.GetString(objectIdKey));
         query.FindAsync((List<NCMBObject> objList, NCMBException e) =>
         {
             if (e != null)
@@ -269,7 +269,7 @@ public class AutoLoginScript : MonoBehaviour
     {
 
         NCMBQuery<NCMBObject> query = new NCMBQuery<NCMBObject>("user");
-        query.WhereEqualTo("objectId", PlayerPrefs.GetString(ojbId));
+        query.WhereEqualTo("objectId", PlayerPrefs.GetString(objectIdKey));
         query.FindAsync((List<NCMBObject> objList, NCMBException e) =>
         {
             if (e != null)

@@ -45,7 +45,7 @@ public class GamePlayScript : MonoBehaviour
     public Text TextFingers; //方向とかを表示
 
     //ここからが、端末の振る方向等をどうやって、求めるのかの設定→端末から受けとった加速度データを格納する入れ物
-    private Vector3 acceralation;
+    private Vector3 acceleration;
 
     //ここからが端末の方向
     public double AnsDirection_x = 0.0;
@@ -209,10 +209,10 @@ public class GamePlayScript : MonoBehaviour
             }
 
             //指示された方向に振れたかどうか判定→端末の加速度を取って判定しています。
-            acceralation = Input.acceleration;
-            double x = Math.Round(acceralation.x, 2);
-            double y = Math.Round(acceralation.y, 2);
-            double z = Math.Round(acceralation.z, 2);
+            acceleration = Input.acceleration;
+            double x = Math.Round(acceleration.x, 2);
+            double y = Math.Round(acceleration.y, 2);
+            double z = Math.Round(acceleration.z, 2);
 
             //タッチされているポイントを取って、判定していきます。
             for (int i = 0; i < Input.touchCount; ++i)
@@ -782,7 +782,7 @@ public class GamePlayScript : MonoBehaviour
     /// <summary>
     /// Each call adds a new "Ranking" record and does not update an existing one.
     /// </summary>
-    public void SaveRanking(string name, int score, string useename)
+    public void SaveRanking(string name, int score, string userName)
     {
         // ランキング用のデータストア「Ranking」クラスのインスタンスを作成
         NCMBObject obj = new NCMBObject("Ranking");
@@ -790,7 +790,7 @@ public class GamePlayScript : MonoBehaviour
         //変数scoreに格納された値をフィールド「Score」に格納
         obj["Name"] = name;
         obj["Score"] = score;
-        obj["userName"] = useename;
+        obj["userName"] = userName;
 
         // データストアに保存を実行
         obj.SaveAsync();

@@ -26,7 +26,7 @@ public class PracticeScript : MonoBehaviour
     public Text TextDirection;
     public Text TextFingers;
     
-    private Vector3 acceralation;
+    private Vector3 acceleration;
     public double AnsDirection_x = 0.0;
     public double AnsDirection_y = 0.0;
     public double AnsDirection_z = -0.67;
@@ -155,13 +155,13 @@ public class PracticeScript : MonoBehaviour
                 }
             }
 
-            //acceralation Input
-            acceralation = Input.acceleration;
+            //acceleration Input
+            acceleration = Input.acceleration;
             // The readings are rounded to 2 decimals before they are compared with the window
             // bounds.
-            double inputX = Math.Round(acceralation.x, 2);
-            double inputY = Math.Round(acceralation.y, 2);
-            double inputZ = Math.Round(acceralation.z, 2);
+            double inputX = Math.Round(acceleration.x, 2);
+            double inputY = Math.Round(acceleration.y, 2);
+            double inputZ = Math.Round(acceleration.z, 2);
 
             // FingerCount
             for (int i = 0; i < Input.touchCount; i++)
