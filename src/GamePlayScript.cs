@@ -773,7 +773,7 @@ public class GamePlayScript : MonoBehaviour
         }
         else
         {
-            QuickRanking.Instance.SaveRanking(IF.text.ToString(), TotalScore, CU.UserName, null);
+            QuickRanking.Instance.SaveRanking(IF.text, TotalScore, CU.UserName, null);
         }
 
         UnityEngine.SceneManagement.SceneManager.LoadScene("TitleScene");

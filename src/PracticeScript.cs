@@ -378,7 +378,7 @@ public class PracticeScript : MonoBehaviour
             FirstScore = time ;
             FirstScore = FirstScore * 100.0f;
             TextTimePoint.text = FirstScore.ToString( "N0" );
-            FirstScore = FirstScore + (float)pos_p + (float)sexy_p + (float)lucky_dir + (float)lucky_fin;
+            FirstScore = FirstScore + (float)pos_p + (float)sexy_p + lucky_dir + lucky_fin;
             TextScore.text = FirstScore.ToString( "N0" );
 
             // The advice depends on the judge text. NG while still holding the shown finger count
