@@ -96,7 +96,7 @@ public class Phone
                 break;
             case "touch":
                 var at = words.Length > 3 ? new Vector2(Number(words[2]), Number(words[3])) : new Vector2(Screen.width / 2, Screen.height / 2);
-                Input.touches = Enumerable.Range(0, int.Parse(words[1])).Select(finger => new Touch { position = at }).ToArray();
+                Input.touches = Enumerable.Repeat(new Touch { position = at }, int.Parse(words[1])).ToArray();
                 break;
             case "back":
                 Input.PressKey(KeyCode.Escape);
